@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class newbar_generator : MonoBehaviour {
+	int[] i_arr;
+	
+	void Awake(){
+		// A bar spawns in only half of the sections.
+		if(Random.value >= 0.5f){
+			i_arr = new int[]{1, 2, 3, 4, 5};
+			gen(i_arr);
+		}
+	}
+	
+	void gen(int[] i_arr){
+
+		// Random.Range(1, Length) never draws index 0, so with {1..5} the slot is 2 to 5.
+		int selp = i_arr[Random.Range(1, i_arr.Length)];
+
+		float x = transform.GetChild(selp - 1).transform.position.x;
+		GameObject temp = (GameObject)Instantiate(_game_value.objarr[20], new Vector3(x, 0, 0), Quaternion.identity);
+		temp.transform.parent = transform;
+	}
+}
