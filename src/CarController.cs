@@ -101,19 +101,19 @@ car_max_spd = .255f;
 
 // Acceleration per physics step while going straight. Rank 3 adds .0016, so climbing from .2 to
 // .265 takes about 41 steps.
-if(_car_data.car_acc == 5){
+if(_car_data.CarAcceleration == 5){
 car_acc = .002f;
 }
-else if(_car_data.car_acc == 4){
+else if(_car_data.CarAcceleration == 4){
 car_acc = .0018f;
 }
-else if(_car_data.car_acc == 3){
+else if(_car_data.CarAcceleration == 3){
 car_acc = .0016f;
 }
-else if(_car_data.car_acc == 2){
+else if(_car_data.CarAcceleration == 2){
 car_acc = .0014f;
 }
-else if(_car_data.car_acc == 1){
+else if(_car_data.CarAcceleration == 1){
 car_acc = .0012f;
 }
 

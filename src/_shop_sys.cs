@@ -434,7 +434,7 @@ public class _shop_sys : MonoBehaviour {
         }
         // Each stat is divided by 5, so a stat of 5 fills its bar to full width.
         SPD_bar.transform.localScale = Vector3.Lerp(SPD_bar.transform.localScale, new Vector3(_car_data.car_max_spd / 5f, 1, 1), .125f);
-        ACC_bar.transform.localScale = Vector3.Lerp(ACC_bar.transform.localScale, new Vector3(_car_data.car_acc / 5f, 1, 1), .125f);
+        ACC_bar.transform.localScale = Vector3.Lerp(ACC_bar.transform.localScale, new Vector3(_car_data.CarAcceleration / 5f, 1, 1), .125f);
         HDL_bar.transform.localScale = Vector3.Lerp(HDL_bar.transform.localScale, new Vector3(_car_data.car_turn_spd / 5f, 1, 1), .125f);
         // An unowned car shows the buy button with its price instead of the play button.
         if(PlayerPrefs.GetInt("Unlock_" + SelectedPlayer) == 0) {
