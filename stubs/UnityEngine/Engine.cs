@@ -189,7 +189,13 @@ namespace UnityEngine
 
 		public static void SavePrefs (string path)
 		{
-			File.WriteAllLines (path, PlayerPrefs.store.Select (p => p.Key + "=" + PlayerPrefs.Format (p.Value)));
+			File.WriteAllLines (path, Prefs ());
+		}
+
+		/// <summary>Every PlayerPrefs key as "key=value", sorted.</summary>
+		public static string[] Prefs ()
+		{
+			return PlayerPrefs.store.OrderBy (p => p.Key, StringComparer.Ordinal).Select (p => p.Key + "=" + PlayerPrefs.Format (p.Value)).ToArray ();
 		}
 
 		// ---- used by the other stand-ins ----

@@ -87,6 +87,8 @@ namespace UnityEngine
 		public T GetComponent<T> () where T : Component { return (T)GetComponent (typeof (T)); }
 		public Component GetComponent (Type t) { return components.FirstOrDefault (c => !c.destroyed && t.IsInstanceOfType (c)); }
 
+		public T[] GetComponents<T> () where T : Component { return components.Where (c => !c.destroyed).OfType<T> ().ToArray (); }
+
 		public T[] GetComponentsInChildren<T> () where T : Component
 		{
 			var found = new List<T> ();

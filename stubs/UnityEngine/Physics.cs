@@ -217,7 +217,7 @@ namespace UnityEngine
 				}
 			}
 			foreach (var pair in touching)
-				if (!now.Contains (pair) && pair.Item1 && pair.Item2 && (pair.Item1.isTrigger || pair.Item2.isTrigger))
+				if (!now.Contains (pair) && !ignored.Contains (pair) && pair.Item1 && pair.Item2 && (pair.Item1.isTrigger || pair.Item2.isTrigger))
 					events.Add (("OnTriggerExit", pair.Item1, pair.Item2, Vector3.zero));
 			touching = now;
 			foreach (var (message, a, b, point) in events) {
