@@ -20,7 +20,6 @@ public class CollisionHandler : MonoBehaviour {
 	// Use this for initialization
 	void Awake () {
 		god=false;
-		_game_value = GameObject.Find("_game_value").GetComponent<_game_value>();
 		// Outside level lvl0 this object is only loose physics debris: the handler removes itself
 		// and the body falls freely.
 		if(Application.loadedLevelName != "lvl0")
@@ -33,6 +32,7 @@ public class CollisionHandler : MonoBehaviour {
 		}
 		if(Application.loadedLevelName == "lvl0")
 		{
+			_game_value = GameObject.Find("_game_value").GetComponent<_game_value>();
 			car = GameObject.Find("player").GetComponent<CarController>();
 			bbl = GameObject.Find("bbl");
 			bbr = GameObject.Find("bbr");
