@@ -74,6 +74,8 @@ namespace UnityEngine
 			Input.fireDown = Input.fireUp = false;
 			Application.level = Application.pendingLevel = -1;
 			AudioListener.pause = false;
+			Screen.orientation = ScreenOrientation.Portrait;
+			Screen.autorotateToPortrait = Screen.autorotateToPortraitUpsideDown = Screen.autorotateToLandscapeLeft = Screen.autorotateToLandscapeRight = true;
 			Social.localUser = new Social.LocalUser ();
 		}
 
