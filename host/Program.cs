@@ -58,9 +58,6 @@ static class Program
 		case "click":
 			Click (w[1], w[2]);
 			break;
-		case "block":
-			Block (float.Parse (w[1]), float.Parse (w[2]));
-			break;
 		case "seed":
 			UnityEngine.Random.seed = int.Parse (w[1]);
 			break;
@@ -92,14 +89,6 @@ static class Program
 			}
 		}
 		Engine.Frame ();
-	}
-
-	/// <summary>A "block"-tagged box dx to the right and dz ahead of the player, for the car to run into.</summary>
-	static void Block (float dx, float dz)
-	{
-		Transform car = GameObject.Find ("player").transform;
-		Vector3 p = car.position + car.rotation * new Vector3 (dx, 0, dz);
-		Build.Obj ("block", null, p.x, 0.5f, p.z).Tagged ("block").Box (2, 1, 1);
 	}
 
 	public static string Status ()
