@@ -226,6 +226,8 @@ namespace UnityEngine
 
 		internal static void Register (Component c, bool awakeNow)
 		{
+			if (c is Collider || c is Rigidbody)
+				Physics.Changed ();
 			if (c is Collider col)
 				colliders.Add (col);
 			else if (c is Rigidbody rb)
@@ -303,6 +305,7 @@ namespace UnityEngine
 
 		internal static void DestroyNow (Object obj)
 		{
+			Physics.Changed ();
 			if (obj is GameObject g) {
 				var tree = new List<GameObject> ();
 				Subtree (g, tree);

@@ -80,6 +80,7 @@ namespace UnityEngine
 		public void SetActive (bool value)
 		{
 			activeSelf = value;
+			Physics.Changed ();
 			if (value && inScene && activeInHierarchy)
 				Engine.AwakeAll (this);
 		}
@@ -213,9 +214,46 @@ namespace UnityEngine
 	{
 		internal Transform parentT;
 		internal readonly List<Transform> children = new List<Transform> ();
-		public Vector3 localPosition;
-		public Quaternion localRotation = Quaternion.identity;
-		public Vector3 localScale = Vector3.one;
+		Vector3 lp, ls = Vector3.one;
+		Quaternion lr = Quaternion.identity;
+		// The world pose, computed on demand and marked stale down the tree on every change.
+		bool stale = true;
+		Vector3 wp, ws;
+		Quaternion wr;
+		internal int stamp;
+		static int stamps;
+
+		public Vector3 localPosition { get { return lp; } set { lp = value; Changed (); } }
+		public Quaternion localRotation { get { return lr; } set { lr = value; Changed (); } }
+		public Vector3 localScale { get { return ls; } set { ls = value; Changed (); } }
+
+		void Changed ()
+		{
+			if (stale)
+				return;
+			stale = true;
+			foreach (Transform c in children)
+				c.Changed ();
+		}
+
+		/// <summary>Brings the cached world pose up to date; the stamp changes whenever it does.</summary>
+		internal void Pose ()
+		{
+			if (!stale)
+				return;
+			if (parentT == null) {
+				wp = lp;
+				wr = lr;
+				ws = ls;
+			} else {
+				parentT.Pose ();
+				wp = parentT.wp + parentT.wr * Vector3.Scale (parentT.ws, lp);
+				wr = parentT.wr * lr;
+				ws = Vector3.Scale (parentT.ws, ls);
+			}
+			stale = false;
+			stamp = ++stamps;
+		}
 
 		public Transform parent {
 			get { return parentT; }
@@ -240,13 +278,15 @@ namespace UnityEngine
 			parentT = p;
 			if (p != null)
 				p.children.Add (this);
+			Changed ();
+			Physics.Changed ();
 		}
 
-		public Vector3 lossyScale { get { return parentT == null ? localScale : Vector3.Scale (parentT.lossyScale, localScale); } }
+		public Vector3 lossyScale { get { Pose (); return ws; } }
 		public Vector3 TransformPoint (Vector3 p) { return position + rotation * Vector3.Scale (lossyScale, p); }
 
 		public Vector3 position {
-			get { return parentT == null ? localPosition : parentT.TransformPoint (localPosition); }
+			get { Pose (); return wp; }
 			set {
 				if (parentT == null) {
 					localPosition = value;
@@ -258,7 +298,7 @@ namespace UnityEngine
 		}
 
 		public Quaternion rotation {
-			get { return parentT == null ? localRotation : parentT.rotation * localRotation; }
+			get { Pose (); return wr; }
 			set { localRotation = parentT == null ? value : Quaternion.Inverse (parentT.rotation) * value; }
 		}
 
@@ -283,9 +323,9 @@ namespace UnityEngine
 		{
 			var t = (Transform)Activator.CreateInstance (GetType ());
 			t.go = owner;
-			t.localPosition = localPosition;
-			t.localRotation = localRotation;
-			t.localScale = localScale;
+			t.lp = lp;
+			t.lr = lr;
+			t.ls = ls;
 			return t;
 		}
 	}

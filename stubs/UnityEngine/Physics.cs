@@ -10,7 +10,9 @@ namespace UnityEngine
 
 	public class Collider : Component
 	{
-		public bool enabled = true, isTrigger;
+		bool on = true;
+		public bool isTrigger;
+		public bool enabled { get { return on; } set { on = value; Physics.Changed (); } }
 		public PhysicMaterial material;
 		public Collider collider { get { return this; } }
 
@@ -29,14 +31,22 @@ namespace UnityEngine
 	public class BoxCollider : Collider
 	{
 		public Vector3 center, size = Vector3.one;
+		(int stamp, Vector3 center, Vector3 size, Vector3 min, Vector3 max) box;
 
 		internal override void Bounds (out Vector3 min, out Vector3 max)
 		{
-			Vector3 c = transform.TransformPoint (center), s = Vector3.Scale (transform.lossyScale, size) / 2;
-			s = new Vector3 (Math.Abs (s.x), Math.Abs (s.y), Math.Abs (s.z));
-			min = c - s;
-			max = c + s;
+			Transform t = transform;
+			t.Pose ();
+			if (box.stamp != t.stamp || !Same (box.center, center) || !Same (box.size, size)) {
+				Vector3 c = t.TransformPoint (center), s = Vector3.Scale (t.lossyScale, size) / 2;
+				s = new Vector3 (Math.Abs (s.x), Math.Abs (s.y), Math.Abs (s.z));
+				box = (t.stamp, center, size, c - s, c + s);
+			}
+			min = box.min;
+			max = box.max;
 		}
+
+		static bool Same (Vector3 a, Vector3 b) { return a.x == b.x && a.y == b.y && a.z == b.z; }
 	}
 
 	public class Rigidbody : Component
@@ -119,6 +129,7 @@ namespace UnityEngine
 		{
 			ignored.Clear ();
 			touching.Clear ();
+			liveAt = -1;
 		}
 
 		public static void IgnoreCollision (Collider a, Collider b)
@@ -127,9 +138,22 @@ namespace UnityEngine
 			ignored.Add ((b, a));
 		}
 
-		static IEnumerable<Collider> Live ()
+		static int version, liveAt = -1;
+		static Collider[] live;
+		static Rigidbody[] liveBodies;
+
+		/// <summary>Called on anything that can change which colliders are live or their bodies.</summary>
+		internal static void Changed () { version++; }
+
+		/// <summary>Enabled colliders of active objects and their bodies, gathered again only after a change.</summary>
+		static Collider[] Live ()
 		{
-			return Engine.Colliders ().Where (c => c.enabled && c.gameObject.activeInHierarchy);
+			if (liveAt != version) {
+				live = Engine.Colliders ().Where (c => c.enabled && c.gameObject.activeInHierarchy).ToArray ();
+				liveBodies = live.Select (c => c.attachedRigidbody).ToArray ();
+				liveAt = version;
+			}
+			return live;
 		}
 
 		public static bool Raycast (Vector3 origin, Vector3 direction, float distance)
@@ -152,26 +176,25 @@ namespace UnityEngine
 				Vector3 min, max;
 				c.Bounds (out min, out max);
 				float near = 0, far = distance;
-				bool inside = true, miss = false;
-				for (int i = 0; i < 3 && !miss; i++) {
-					float o = Get (origin, i), dir = Get (d, i), lo = Get (min, i), hi = Get (max, i);
-					inside &= o > lo && o < hi;
-					if (Math.Abs (dir) < 1e-7f) {
-						miss = o < lo || o > hi;
-						continue;
-					}
-					float t1 = (lo - o) / dir, t2 = (hi - o) / dir;
-					near = Math.Max (near, Math.Min (t1, t2));
-					far = Math.Min (far, Math.Max (t1, t2));
-					miss = near > far;
-				}
-				if (!miss && !inside && near < hitInfo.distance)
+				bool inside = true;
+				if (Slab (origin.x, d.x, min.x, max.x, ref near, ref far, ref inside) && Slab (origin.y, d.y, min.y, max.y, ref near, ref far, ref inside)
+					&& Slab (origin.z, d.z, min.z, max.z, ref near, ref far, ref inside) && !inside && near < hitInfo.distance)
 					hitInfo = new RaycastHit { collider = c, distance = near, point = origin + d * near };
 			}
 			return hitInfo.collider != null;
 		}
 
-		static float Get (Vector3 v, int i) { return i == 0 ? v.x : i == 1 ? v.y : v.z; }
+		/// <summary>Clips the ray's span [near, far] to one axis of a box; false when it misses.</summary>
+		static bool Slab (float o, float dir, float lo, float hi, ref float near, ref float far, ref bool inside)
+		{
+			inside &= o > lo && o < hi;
+			if (Math.Abs (dir) < 1e-7f)
+				return o >= lo && o <= hi;
+			float t1 = (lo - o) / dir, t2 = (hi - o) / dir;
+			near = Math.Max (near, Math.Min (t1, t2));
+			far = Math.Min (far, Math.Max (t1, t2));
+			return near <= far;
+		}
 
 		public static Collider[] OverlapSphere (Vector3 position, float radius)
 		{
@@ -188,10 +211,10 @@ namespace UnityEngine
 		{
 			foreach (Rigidbody rb in Engine.Bodies ())
 				rb.Integrate (Step);
-			var boxes = Live ().Select (c => {
+			var boxes = Live ().Select ((c, i) => {
 				Vector3 min, max;
 				c.Bounds (out min, out max);
-				return (c, min, max, rb: c.attachedRigidbody);
+				return (c, min, max, rb: liveBodies[i]);
 			}).OrderBy (b => b.min.x).ToArray ();
 			var now = new HashSet<(Collider, Collider)> ();
 			var events = new List<(string, Collider, Collider, Vector3)> ();
