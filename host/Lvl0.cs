@@ -73,6 +73,7 @@ public static class Lvl0
 		UI ("tutor", canvas, typeof (RectTransform), typeof (Image));
 		UI ("allwhite", canvas, typeof (RectTransform), typeof (Image)).GetComponent<Image> ().enabled = false;
 		UI ("allblack", canvas, typeof (RectTransform), typeof (Image), typeof (fadeio));
+		Street.Scene ();
 	}
 
 	public static void Prefabs ()
@@ -90,6 +91,7 @@ public static class Lvl0
 		foreach (string name in new[] { "boomsmoke", "carsmoke" })
 			Prefab (name, () => { var g = Obj (name); g.Particles (); return g; });
 		Prefab ("boom", () => { var g = Obj ("boom"); g.Particles (); g.Add<boom> (); return g; });
+		Street.Prefabs ();
 	}
 
 	/// <summary>A car model: tag "player", a trigger and a solid collider, a body without gravity.</summary>
