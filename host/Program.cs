@@ -20,14 +20,23 @@ static class Program
 		}
 		TextReader input = args.Length > 1 ? File.OpenText (args[1]) : Console.In;
 		Engine.LoadPrefs ("playerprefs.txt");
-		Scenes.Start (scene);
+		// Seeds given before any other command also seed the scene's own start.
+		bool started = false;
 		string line;
 		while ((line = input.ReadLine ()) != null) {
 			if (line.Trim () == "" || line.StartsWith ("#"))
 				continue;
-			Command (line.Split (new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries));
-			Console.WriteLine (Status ());
+			string[] w = line.Split (new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+			if (!started && w[0] != "seed") {
+				Scenes.Start (scene);
+				started = true;
+			}
+			Command (w);
+			if (started)
+				Console.WriteLine (Status ());
 		}
+		if (!started)
+			Scenes.Start (scene);
 		Engine.SavePrefs ("playerprefs.txt");
 		return 0;
 	}
@@ -96,7 +105,7 @@ static class Program
 		string s = Application.loadedLevelName + " t=" + Time.timeSinceLevelLoad.ToString ("F2");
 		GameObject player = GameObject.Find ("player");
 		if (player)
-			s += " player=" + player.transform.position + " yaw=" + player.transform.eulerAngles.y.ToString ("F1");
+			s += " player=" + player.transform.position + " yaw=" + player.transform.eulerAngles.y.ToString ("F1") + Street.Ahead (player.transform.position.z);
 		foreach (GameObject g in Engine.Objects.Where (g => g.activeInHierarchy)) {
 			var text = g.GetComponent<UnityEngine.UI.Text> ();
 			if (text && text.enabled)
