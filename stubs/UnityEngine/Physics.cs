@@ -14,7 +14,7 @@ namespace UnityEngine
 		public bool isTrigger;
 		public bool enabled { get { return on; } set { on = value; Physics.Changed (); } }
 		public PhysicMaterial material;
-		public Collider collider { get { return this; } }
+		public new Collider collider { get { return this; } }
 
 		public Rigidbody attachedRigidbody {
 			get {
