@@ -197,6 +197,11 @@ public class MenuTests
 			Engine.Frame ();
 			Assert.False (Screen.autorotateToPortrait || Screen.autorotateToLandscapeLeft);
 		}
+		Play.Start ("shop");
+		Screen.orientation = ScreenOrientation.LandscapeLeft;
+		Engine.Frame ();
+		Assert.Equal (ScreenOrientation.Portrait, Screen.orientation);
+		Assert.False (Screen.autorotateToPortrait || Screen.autorotateToLandscapeRight);
 	}
 
 	[Fact]
