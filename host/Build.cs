@@ -54,12 +54,12 @@ static class Build
 	}
 
 	/// <summary>A world-space popup: two TextMesh children (text and shadow) that face the camera.</summary>
-	public static GameObject Popup (string name)
+	public static GameObject Popup (string name, string text = "")
 	{
 		var g = Obj (name);
 		g.Add<textani> ();
-		Obj ("text", g).Add<TextMesh> ();
-		Obj ("shadow", g).Add<TextMesh> ();
+		Obj ("text", g).Add<TextMesh> ().text = text;
+		Obj ("shadow", g).Add<TextMesh> ().text = text;
 		return g;
 	}
 

@@ -85,7 +85,7 @@ public static class Lvl0
 		Prefab ("fullscreenad", () => { var g = Obj ("fullscreenad"); g.Add<fullscreenad> (); return g; });
 		Prefab ("bgm", () => { var g = Obj ("bgm"); g.Add<AudioSource> (); return g; });
 		foreach (string name in new[] { "wow", "pluscoin", "plus1", "plus5" })
-			Prefab (name, () => Popup (name));
+			Prefab (name, () => Popup (name, name == "plus5" ? "+5" : ""));
 		foreach (string name in new[] { "trail", "bloodtrail", "oiltrail" })
 			Prefab (name, () => { var g = Obj (name); g.Mesh (); return g; });
 		foreach (string name in new[] { "boomsmoke", "carsmoke" })

@@ -105,7 +105,7 @@ static class Program
 		string s = Application.loadedLevelName + " t=" + Time.timeSinceLevelLoad.ToString ("F2");
 		GameObject player = GameObject.Find ("player");
 		if (player)
-			s += " player=" + player.transform.position + " yaw=" + player.transform.eulerAngles.y.ToString ("F1") + Street.Ahead (player.transform.position.z);
+			s += " player=" + player.transform.position + " yaw=" + player.transform.eulerAngles.y.ToString ("F1") + Street.Ahead (player.transform.position.z) + Hits.Status ();
 		foreach (GameObject g in Engine.Objects.Where (g => g.activeInHierarchy)) {
 			var text = g.GetComponent<UnityEngine.UI.Text> ();
 			if (text && text.enabled)

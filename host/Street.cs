@@ -99,6 +99,7 @@ public static class Street
 		var zombies = Obj ("zombie_area", g);
 		zombies.transform.localScale = new Vector3 (16, 1, 16);
 		zombies.Add<gen_zombie_area> ();
+		Hits.Place (g, digit);
 		return g;
 	}
 
@@ -196,7 +197,7 @@ public static class Street
 		layout.transform.localPosition = new Vector3 (0, 0.45f, 0);
 		var pusher = Obj ("TriggerPusher", Obj ("pusher", null, 0, 0, -55));
 		pusher.Box (60, 10, 1, true);
-		pusher.Body ();
+		pusher.Body (kinematic: true);
 		pusher.Add<TriggerPusher> ();
 		Obj ("_generator_sys").Add<_generator_sys> ();
 		Obj ("_zombie_sys").Add<_zombie_sys> ();

@@ -32,7 +32,7 @@ public class regen : MonoBehaviour {
 			player.GetComponent<CarController>().superspeed();
 			
 			// The public temp string must parse as an int, or int.Parse throws; for example "10"
-			// shows "+15". The score still only gains 5.
+			// shows "+15". The run's score ("error") still only gains 5.
 			if(this.temp != null){
 				temp.gameObject.name = (int.Parse(this.temp) + 5).ToString();
 				temp.transform.GetChild(0).GetComponent<TextMesh>().text = "+" + (int.Parse(this.temp) + 5).ToString();
@@ -53,7 +53,7 @@ public class regen : MonoBehaviour {
 				Destroy(col__);
 			}
 			
-			PlayerPrefs.SetInt("score", PlayerPrefs.GetInt("score") + 5);
+			PlayerPrefs.SetFloat("error", PlayerPrefs.GetFloat("error") + 5);
 			StartCoroutine(fontsize());
 		}
 	}
