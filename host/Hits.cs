@@ -24,7 +24,7 @@ public static class Hits
 		g.Add<tornado> ();
 		var col = Obj ("tornado_col", g, 0, 2, 0);
 		col.Box (3, 4, 3, true);
-		col.Add<AudioSource> ();
+		col.Add<AudioSource> ().volume = 0;
 		col.Add<tornado_col> ();
 	}
 
