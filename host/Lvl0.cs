@@ -30,7 +30,7 @@ public static class Lvl0
 		gv.googleAnalytics = ga;
 		gv.floor = Mat (new Color (0.5f, 0.5f, 0.5f));
 		gv.city_floor = Mat (new Color (0.5f, 0.5f, 0.5f));
-		gv.wall = Mat (new Color (0.5f, 0.5f, 0.5f));
+		gv.wall = Street.Wall;
 		Obj ("floor", null, 0, -0.5f, 0).Tagged ("floor").Box (100, 1, 100);
 		GameObject.Find ("floor").Mesh (gv.floor);
 

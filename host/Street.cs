@@ -6,6 +6,7 @@ using static Build;
 
 public static class Street
 {
+	public static readonly Material Wall = Mat (new Color (0.5f, 0.5f, 0.5f));
 	static readonly float[] lanes = { -6.66f, -3.33f, 0, 3.33f, 6.66f };
 
 	public static void Prefabs ()
@@ -65,13 +66,18 @@ public static class Street
 	}
 
 	/// <summary>A section: the road surface on the root (tag "floor", so the pusher clears the whole
-	/// section), four floor pieces to look at, and the layout that streetgen adds as child 4.</summary>
+	/// section), its walls (tag "block": running into one ends the run), two floor pieces to look at, and the layout that streetgen adds as child 4.</summary>
 	static GameObject Section ()
 	{
 		var g = Obj ("street").Tagged ("floor");
 		g.Box (40, 1, 20).center = new Vector3 (0, -0.5f, 0);
 		g.Add<streetgen> ();
-		foreach (float x in new[] { -15f, -5f, 5f, 15f })
+		foreach (float x in new[] { -20f, 20f }) {
+			var wall = Obj ("wall", g, x).Tagged ("block");
+			wall.Box (1, 3, 20).center = new Vector3 (0, 1.5f, 0);
+			wall.Mesh (Wall);
+		}
+		foreach (float x in new[] { -10f, 10f })
 			Obj ("piece", g, x).Mesh ();
 		return g;
 	}

@@ -60,7 +60,7 @@ public class MenuTests
 		Assert.Equal (100 + dis, PlayerPrefs.GetFloat ("totaldis_3"));
 		Assert.Equal (dis + 20, PlayerPrefs.GetFloat ("player_3_grade_3"));
 		Assert.Contains ("analytics: avg_dis <50\nanalytics: avg_best <100", log.ToString ());
-		Assert.All (GameObject.Find ("player").GetComponentsInChildren<MeshRenderer> (), r => Assert.False (r.enabled));
+		Assert.All (GameObject.Find ("carbody").GetComponentsInChildren<MeshRenderer> (), r => Assert.False (r.enabled));
 		Assert.All (GameObject.Find ("player").GetComponentsInChildren<Collider> (), c => Assert.True (c.isTrigger));
 		Assert.False (GameObject.Find ("Spotlight1"));
 		Assert.True (GameObject.Find ("boomsmoke(Clone)"));

@@ -111,7 +111,7 @@ public class StreetTests
 			Assert.InRange (b.transform.GetChild (0).localScale.x, 1.5f, 2.5f);
 		}
 		Play.Find<CarController> ("player").run = false;
-		GameObject car = Cars ().First (c => c.name.StartsWith ("_en"));
+		GameObject car = Cars ().First (c => c.name.StartsWith ("_en") && c.transform.position.y < 1);
 		car.GetComponent<front_detect> ().enabled = false;
 		Vector3 at = car.transform.position;
 		Player.position = at + new Vector3 (0, -0.375f, 5);
@@ -245,8 +245,12 @@ public class StreetTests
 	public void CarsBrakeForObstaclesAndGoWhenSpawnedOntoOne ()
 	{
 		Start ();
-		Engine.Run (8);
-		Transform car = Cars ().First (c => c.name.StartsWith ("_en") && c.transform.position.z > 60).transform;
+		Transform car = null;
+		for (int i = 0; i < 100 && car == null; i++) {
+			var was = Cars ().Where (c => c.name.StartsWith ("_en")).ToDictionary (c => c.transform, c => c.transform.position.z);
+			Engine.Run (0.1f);
+			car = was.Keys.FirstOrDefault (c => c && Math.Abs (c.position.z - was[c]) > 0.01f && Time.time > Field<float> (c.GetComponent<front_detect> (), "mTime") + 2);
+		}
 		Vector3 ahead = new Vector3 (0, -car.position.y, car.GetComponent<front_detect> ().right ? 4 : -4);
 		GameObject wall = Make ("block2", car.position + ahead);
 		Engine.Run (1);
