@@ -23,23 +23,15 @@ namespace UnityEngine
 		public override int GetHashCode () { return base.GetHashCode (); }
 		public override string ToString () { return name; }
 
-		public static Object Instantiate (Object original)
-		{
-			if (!original)
-				throw new ArgumentException ("The Object you want to instantiate is null.");
-			if (original is GameObject go)
-				return Engine.Clone (go, null, null);
-			return ((Object)original.MemberwiseClone ()).Named (original.name + "(Clone)");
-		}
+		public static Object Instantiate (Object original) { return Engine.Clone (Original (original), null, null); }
+		public static Object Instantiate (Object original, Vector3 position, Quaternion rotation) { return Engine.Clone (Original (original), position, rotation); }
 
-		public static Object Instantiate (Object original, Vector3 position, Quaternion rotation)
+		static GameObject Original (Object original)
 		{
-			if (!(original is GameObject go))
+			if (!(original is GameObject go) || !go)
 				throw new ArgumentException ("The Object you want to instantiate is null.");
-			return Engine.Clone (go, position, rotation);
+			return go;
 		}
-
-		Object Named (string n) { objName = n; destroyed = false; return this; }
 
 		public static void Destroy (Object obj) { Destroy (obj, 0); }
 		public static void Destroy (Object obj, float t) { if (obj) Engine.ScheduleDestroy (obj, t); }
