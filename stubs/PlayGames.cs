@@ -7,20 +7,9 @@ namespace GooglePlayGames
 	public class PlayGamesPlatform
 	{
 		static bool debugLog;
-		public static PlayGamesPlatform Instance { get; private set; }
 		public static bool DebugLogEnabled { get { return debugLog; } set { debugLog = value; Console.WriteLine ("play games: debug log " + value); } }
-
-		public static void InitializeInstance (BasicApi.PlayGamesClientConfiguration configuration)
-		{
-			Instance = new PlayGamesPlatform ();
-			Console.WriteLine ("play games: configured");
-		}
-
-		public static PlayGamesPlatform Activate ()
-		{
-			Console.WriteLine ("play games: activated");
-			return Instance;
-		}
+		public static void InitializeInstance (BasicApi.PlayGamesClientConfiguration configuration) { Console.WriteLine ("play games: configured"); }
+		public static void Activate () { Console.WriteLine ("play games: activated"); }
 	}
 }
 

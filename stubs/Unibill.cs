@@ -20,10 +20,7 @@ namespace Unibill
 		public PurchasableItem PurchasedItem;
 	}
 
-	public class PurchaseFailedEvent
-	{
-		public PurchasableItem PurchasedItem;
-	}
+	public class PurchaseFailedEvent { }
 }
 
 public static class Unibiller
@@ -52,7 +49,7 @@ public static class Unibiller
 			if (onPurchaseCompleteEvent != null)
 				onPurchaseCompleteEvent (new Unibill.PurchaseEvent { PurchasedItem = item });
 		} else if (onPurchaseFailed != null) {
-			onPurchaseFailed (new Unibill.PurchaseFailedEvent { PurchasedItem = item });
+			onPurchaseFailed (new Unibill.PurchaseFailedEvent ());
 		}
 	}
 
