@@ -81,7 +81,7 @@ static class Program
 	}
 
 	/// <summary>A UI button's OnClick: the named method on the object's scripts, then one frame.</summary>
-	public static void Click (string name, string method)
+	static void Click (string name, string method)
 	{
 		GameObject g = GameObject.Find (name);
 		if (!g) {
@@ -100,7 +100,7 @@ static class Program
 		Engine.Frame ();
 	}
 
-	public static string Status ()
+	static string Status ()
 	{
 		string s = Application.loadedLevelName + " t=" + Time.timeSinceLevelLoad.ToString ("F2");
 		GameObject player = GameObject.Find ("player");

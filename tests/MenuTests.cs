@@ -11,12 +11,8 @@ public class MenuTests
 
 	static void Begin (Action prefs = null)
 	{
-		Engine.Reset ();
-		PlayerPrefs.DeleteAll ();
-		prefs?.Invoke ();
 		Console.SetOut (log = new StringWriter ());
-		UnityEngine.Random.seed = 1;
-		Scenes.Start ("lvl0");
+		Play.Start ("lvl0", prefs);
 	}
 
 	/// <summary>A block at the car: frames until the car is dead.</summary>

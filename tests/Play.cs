@@ -1,4 +1,5 @@
 // Starts a scene through host/'s scene list with a clean engine, cleared prefs and a fixed seed.
+using System;
 using UnityEngine;
 using Xunit;
 
@@ -6,10 +7,12 @@ using Xunit;
 
 static class Play
 {
-	public static void Start (string scene, int seed = 1)
+	public static void Start (string scene, Action prefs = null, int seed = 1)
 	{
 		Engine.Reset ();
 		PlayerPrefs.DeleteAll ();
+		if (prefs != null)
+			prefs ();
 		UnityEngine.Random.seed = seed;
 		Scenes.Start (scene);
 	}

@@ -6,11 +6,7 @@ public class RunTests
 	[Fact]
 	public void RunStartSetsUpTheCarScoreSettingsAndAd ()
 	{
-		Engine.Reset ();
-		PlayerPrefs.DeleteAll ();
-		PlayerPrefs.SetInt ("HS", 42);
-		PlayerPrefs.SetInt ("player", 12);
-		Scenes.Start ("lvl0");
+		Play.Start ("lvl0", () => { PlayerPrefs.SetInt ("HS", 42); PlayerPrefs.SetInt ("player", 12); });
 		Engine.Run (0.1f);
 		Assert.Equal (2, PlayerPrefs.GetInt ("hp"));
 		Assert.Equal ("0", Play.Find<UnityEngine.UI.Text> ("Text1").text);
@@ -67,10 +63,7 @@ public class RunTests
 
 	static float TopSpeed (int car)
 	{
-		Engine.Reset ();
-		PlayerPrefs.DeleteAll ();
-		PlayerPrefs.SetInt ("player", car);
-		Scenes.Start ("lvl0");
+		Play.Start ("lvl0", () => PlayerPrefs.SetInt ("player", car));
 		Engine.Run (4);
 		return GameObject.Find ("player").GetComponent<CarController> ().speed2;
 	}

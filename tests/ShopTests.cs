@@ -17,12 +17,7 @@ public class ShopTests
 		_shop_sys.SelectedPlayer = 0;
 		_shop_sys.eastereggarr = new List<int> { 8, 8, 8, 8, 8, 8, 8, 8, 8 };
 		PurchaseButton.loading = false;
-		Engine.Reset ();
-		PlayerPrefs.DeleteAll ();
-		if (prefs != null)
-			prefs ();
-		UnityEngine.Random.seed = 1;
-		Scenes.Start ("shop");
+		Play.Start ("shop", prefs);
 	}
 
 	static void Tap (string name) { Engine.Tap (GameObject.Find (name)); }

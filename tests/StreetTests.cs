@@ -21,7 +21,7 @@ public class StreetTests
 	/// <summary>The run with the player's car passing through everything.</summary>
 	static void Start (int seed = 1)
 	{
-		Play.Start ("lvl0", seed);
+		Play.Start ("lvl0", seed: seed);
 		foreach (Collider c in GameObject.Find ("carbody").GetComponentsInChildren<Collider> ())
 			c.enabled = false;
 	}

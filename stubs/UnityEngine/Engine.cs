@@ -14,7 +14,7 @@ namespace UnityEngine
 	{
 		/// <summary>Levels by index: a name and a builder that makes the scene's objects.</summary>
 		public static readonly List<(string name, Action build)> Scenes = new List<(string, Action)> ();
-		public static bool MakingPrefab;
+		internal static bool MakingPrefab;
 
 		static readonly List<GameObject> objects = new List<GameObject> ();
 		static readonly Dictionary<string, List<GameObject>> byName = new Dictionary<string, List<GameObject>> ();

@@ -27,7 +27,7 @@ namespace UnityEngine
 		public static bool GetButtonUp (string buttonName) { return buttonName == "Fire1" && fireUp; }
 	}
 
-	public enum ScreenOrientation { Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4 }
+	public enum ScreenOrientation { Portrait = 1, LandscapeLeft = 3 }
 
 	public static class Screen
 	{
@@ -70,7 +70,7 @@ namespace UnityEngine
 		public static void Log (object message) { Console.WriteLine (message); }
 	}
 
-	public enum AndroidActivityIndicatorStyle { DontShow = -1, Large = 0 }
+	public enum AndroidActivityIndicatorStyle { Large = 0 }
 
 	public static class Handheld
 	{
