@@ -132,6 +132,8 @@ public class _game_value : MonoBehaviour
 				// "error" holds the running score; it is written with SetInt here but read and
 				// written with GetFloat/SetFloat everywhere else.
 				PlayerPrefs.SetInt ("error", 0);
+				// The sections' Awake and streetgen read "dis" before FixedUpdate writes it.
+				PlayerPrefs.SetFloat ("dis", 0);
 				car = (GameObject.Find ("player")).GetComponent<CarController> ();
 				icon2 = GameObject.Find ("icon2");
 				icon3 = GameObject.Find ("icon3");

@@ -203,11 +203,10 @@ public class _shop_sys : MonoBehaviour {
                   // Coins are only granted when the ad result is "Finished", so a skipped or
                   // failed ad pays nothing.
                   if(result.ToString() == "Finished") {
-                      // Range(0, 101) on ints gives 0..100. A roll of 91..100 (10%) pays 101..150,
+                      // Range(1, 101) on ints gives 1..100. A roll of 91..100 (10%) pays 101..150,
                       // 71..90 (20%) pays 51..100, 41..70 (30%) pays 51..75, and 1..40 (40%) pays
-                      // 25..50. A roll of 0 matches no tier, so rew stays 0 and the grant adds
-                      // nothing.
-                      int rew = UnityEngine.Random.Range(0, 101);
+                      // 25..50.
+                      int rew = UnityEngine.Random.Range(1, 101);
                       if(rew > 90) { rew = 1; }
                       else if(rew > 70) { rew = 2; }
                       else if(rew > 40) { rew = 3; }

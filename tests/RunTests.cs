@@ -42,6 +42,18 @@ public class RunTests
 	}
 
 	[Fact]
+	public void ANewRunStartsAtDistanceZeroAfterALongRun ()
+	{
+		Play.Start ("lvl0", () => PlayerPrefs.SetFloat ("dis", 600));
+		Transform car = GameObject.Find ("player").transform;
+		Engine.Run (1.5f);
+		float z = car.position.z;
+		Engine.Run (0.5f);
+		Assert.DoesNotContain (Engine.Objects, g => g.name.EndsWith ("_generator(Clone)") && g.transform.parent.GetComponent<__car_street> ());
+		Assert.True (car.position.z > z + 2);
+	}
+
+	[Fact]
 	public void KeysWaitThreeSecondsWhileATouchSteersFromOne ()
 	{
 		Play.Start ("lvl0");

@@ -12,12 +12,12 @@ public class ShopTests
 	static readonly Color grey = new Color (0.25f, 0.25f, 0.25f);
 
 	/// <summary>The shop with cleared prefs, then the given ones, and the static shop state reset.</summary>
-	static void Open (Action prefs = null)
+	static void Open (Action prefs = null, int seed = 1)
 	{
 		_shop_sys.SelectedPlayer = 0;
 		_shop_sys.eastereggarr = new List<int> { 8, 8, 8, 8, 8, 8, 8, 8, 8 };
 		PurchaseButton.loading = false;
-		Play.Start ("shop", prefs);
+		Play.Start ("shop", prefs, seed);
 	}
 
 	static void Tap (string name) { Engine.Tap (GameObject.Find (name)); }
@@ -154,8 +154,9 @@ public class ShopTests
 	[Fact]
 	public void RewardedAdPaysCoinsWithAPopup ()
 	{
-		Open ();
-		Engine.Run (1.5f);
+		// Seed 146 rolls the 0 that Range(0, 101) allowed, which paid nothing.
+		Open (seed: 146);
+		Engine.Run (1);
 		string log = Output (() => { Tap ("ad"); Engine.Run (0.2f); });
 		Assert.Contains ("analytics: btn_pressed_times video_ad", log);
 		Assert.Contains ("analytics: ad video_ad", log);
