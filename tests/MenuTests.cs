@@ -74,22 +74,6 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void PassingTheBestScoreSavesItAndAnnouncesANewBest ()
-	{
-		Begin (() => PlayerPrefs.SetInt ("HS", 10));
-		Engine.Run (1);
-		PlayerPrefs.SetFloat ("error", 11);
-		Engine.Run (0.05f);
-		Assert.Equal (11, PlayerPrefs.GetInt ("HS"));
-		Assert.Equal ("NEW BEST!", Play.Find<Text> ("HS1").text);
-		Assert.Equal ("NEW BEST!", Play.Find<Text> ("HS2").text);
-		Assert.Equal (new Color (1, 0, 0), Play.Find<Text> ("Text2").color);
-		Assert.Equal (128, Play.Find<Text> ("Text1").fontSize);
-		Engine.Run (0.2f);
-		Assert.Equal (96, Play.Find<Text> ("Text2").fontSize);
-	}
-
-	[Fact]
 	public void TheScoreTextsShowTheScoreEveryStep ()
 	{
 		Play.Start ("lvl0");
@@ -247,7 +231,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void TheBestScoreIsSavedEachTimeButAnnouncedOncePerRun ()
+	public void PassingTheBestScoreSavesItEachTimeButAnnouncesItOncePerRun ()
 	{
 		Begin (() => PlayerPrefs.SetInt ("HS", 10));
 		Engine.Run (1);
@@ -255,7 +239,15 @@ public class MenuTests
 		Engine.Run (0.05f);
 		Assert.Equal ("BEST: 10", Play.Find<Text> ("HS1").text);
 		PlayerPrefs.SetFloat ("error", 11);
-		Engine.Run (0.5f);
+		Engine.Run (0.05f);
+		Assert.Equal (11, PlayerPrefs.GetInt ("HS"));
+		Assert.Equal ("NEW BEST!", Play.Find<Text> ("HS1").text);
+		Assert.Equal ("NEW BEST!", Play.Find<Text> ("HS2").text);
+		Assert.Equal (new Color (1, 0, 0), Play.Find<Text> ("Text2").color);
+		Assert.Equal (128, Play.Find<Text> ("Text1").fontSize);
+		Engine.Run (0.2f);
+		Assert.Equal (96, Play.Find<Text> ("Text2").fontSize);
+		Engine.Run (0.25f);
 		PlayerPrefs.SetFloat ("error", 15);
 		Engine.Run (0.05f);
 		Assert.Equal (15, PlayerPrefs.GetInt ("HS"));
