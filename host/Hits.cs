@@ -49,7 +49,8 @@ public static class Hits
 			Obj ("post", g, x, 1.5f, 0).Box (0.5f, 3, 0.5f).gameObject.Mesh ();
 		var trigger = Obj ("regen", g, 0, 1, 0);
 		trigger.Box (18, 2, 1, true);
-		trigger.Add<regen> ();
+		// Like an inspector field left blank, the public string is empty, not null.
+		trigger.Add<regen> ().temp = "";
 	}
 
 	/// <summary>For the host's status line: cone pieces set moving and the loudest tornado's volume.</summary>

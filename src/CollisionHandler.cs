@@ -117,7 +117,7 @@ public class CollisionHandler : MonoBehaviour {
 						Collider[] colliders = Physics.OverlapSphere(explosionPos,range);
 						foreach(Collider col2 in colliders)
 						{
-							if(col2 && col2.rigidbody && col2.gameObject.renderer && col2.transform.parent.name == "__car_ice_cream_cone")
+							if(col2 && col2.rigidbody && col2.gameObject.renderer && col2.transform.parent && col2.transform.parent.name == "__car_ice_cream_cone")
 							{
 								col2.rigidbody.AddExplosionForce((power / Vector3.Distance(col2.gameObject.transform.position,transform.position)),explosionPos,range,5.0f*1.0f);
 							}

@@ -59,6 +59,7 @@ public class _roar_sys : MonoBehaviour
 						yield return new WaitForSeconds (0.025f);
 						obj.transform.localScale *= 0.975f;
 				}
+				Destroy (obj.transform.GetChild (0).renderer.material);
 				Destroy (obj.transform.parent.gameObject);
 		}
 }

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine.UI;
 
 public class _roll_sys : MonoBehaviour {
@@ -9,7 +10,7 @@ public class _roll_sys : MonoBehaviour {
 	private GameObject ball;
 	private GameObject _monster;
 	private GameObject floor;
-	private GameObject rollcoin;
+	private List<GameObject> rollcoin = new List<GameObject>();
 
 	private bool zoom;
 
@@ -33,8 +34,8 @@ public class _roll_sys : MonoBehaviour {
 
 	void OnMouseDown(){
 
-		rollcoin = (GameObject)Instantiate (Resources.Load ("perfab/rollcoin"));
-		rollcoin.transform.position = new Vector3 (0,20,-1);
+		rollcoin.Add ((GameObject)Instantiate (Resources.Load ("perfab/rollcoin")));
+		rollcoin[rollcoin.Count - 1].transform.position = new Vector3 (0,20,-1);
 	}
 
 	IEnumerator go(){
@@ -108,16 +109,17 @@ public class _roll_sys : MonoBehaviour {
 			}
 		}
 
-		if (rollcoin) {
+		foreach (GameObject coin in rollcoin.ToArray ()) {
 			
 			// Once the coin's first child drops below y = 0 the coin is destroyed, so this fires
 			// once per coin; each tap starts one more drop and one more throw.
-			if (rollcoin.transform.GetChild(0).transform.position.y < 0f) {
+			if (coin.transform.GetChild(0).transform.position.y < 0f) {
 
 				// Removing the collider of the machine's first child lets later coins and the ball
 				// pass through it.
 				Destroy (_monster.transform.GetChild (0).collider);
-				Destroy (rollcoin);
+				Destroy (coin);
+				rollcoin.Remove (coin);
 				StartCoroutine (go ());
 			}
 		}

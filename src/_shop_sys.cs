@@ -238,6 +238,7 @@ public class _shop_sys : MonoBehaviour {
                 GameObject.Find("ad").GetComponent<MeshRenderer>().material = temp_mat2;
                 yield return new WaitForSeconds(.125f);
                 GameObject.Find("ad").GetComponent<MeshRenderer>().material = temp_mat;
+                Destroy(temp_mat2);
 
                 playsound("error2");
                 GameObject wow2 = (GameObject)Instantiate(Resources.Load("Perfab/wow"), GameObject.Find(SelectedPlayer.ToString()).transform.position + new Vector3(0, -2.75f, 0), Quaternion.identity);

@@ -32,9 +32,8 @@ public class _zombie_sys : MonoBehaviour
 					Destroy(visibletest);
 					// About 90% of spawns are zombies, the other 10% are "_cc".
 					if(Random.value>=0.1f){
-						// The spawn point is rolled again here, so the visibility check does not
-						// apply to where the object lands.
-						GameObject ball = (GameObject)Instantiate(Resources.Load("Perfab/zombie"), new Vector3(Random.Range(-45, 45), 0, Random.Range(-45, 45)), Quaternion.identity);
+						// The object lands on the probed spot.
+						GameObject ball = (GameObject)Instantiate(Resources.Load("Perfab/zombie"), pos - new Vector3(0, 3, 0), Quaternion.identity);
 						ball.transform.eulerAngles = new Vector3(ball.transform.eulerAngles.x, Random.Range(0, 360), ball.transform.eulerAngles.z);  
 	
 						float r = Random.Range(0.0f, 1.0f);
@@ -52,7 +51,7 @@ public class _zombie_sys : MonoBehaviour
 						}
 						ball.transform.parent = objgroup.transform;
 					}else{
-						GameObject ball = (GameObject)Instantiate(Resources.Load("Perfab/_cc"), new Vector3(Random.Range(-45, 45), 0, Random.Range(-45, 45)), Quaternion.identity);
+						GameObject ball = (GameObject)Instantiate(Resources.Load("Perfab/_cc"), pos - new Vector3(0, 3, 0), Quaternion.identity);
 						ball.transform.eulerAngles = new Vector3(ball.transform.eulerAngles.x, Random.Range(0, 360), ball.transform.eulerAngles.z);  
 						ball.transform.parent = objgroup.transform;
 					}

@@ -49,9 +49,9 @@ public class blood : MonoBehaviour {
 			rigidbody.AddForce(dir*(3000 * (car.speed2+0.1f)*5));
 		}
 
-		// Any tag fails at least one of these two tests, so once go is true every collision marks
-		// the zombie dead.
-		if(go && col.gameObject.tag != "money" || go && col.gameObject.tag != "enemy"){
+		// Once go is true, any collision except with coins, chests and zombie parts marks the
+		// zombie dead.
+		if(go && col.gameObject.tag != "money" && col.gameObject.tag != "enemy"){
 			transform.parent.gameObject.GetComponent<zombie>().dead = true;
 			ContactPoint contact = col.contacts[0];
 			GameObject blood = (GameObject)Instantiate(Resources.Load("Perfab/blood2"), contact.point, Quaternion.identity);

@@ -8,4 +8,8 @@ public class boom : MonoBehaviour {
 		particleMat1.color = new Color(UnityEngine.Random.Range(0.0f, 1.0f), UnityEngine.Random.Range(0.0f, 1.0f), UnityEngine.Random.Range(0.0f, 1.0f));
 		particleSystem.renderer.material = particleMat1;
 	}
+
+	void OnDestroy () {
+		Destroy(particleSystem.renderer.material);
+	}
 }

@@ -18,9 +18,6 @@ public class coindropper : MonoBehaviour {
 
 		limit=0;
 
-		// The balance is overwritten with a fixed amount before it is read, so every drop starts
-		// from 259.
-		PlayerPrefs.SetInt("money",259);
 		temp = PlayerPrefs.GetInt("money");
 		Invoke("go1",2);
 	}

@@ -13,8 +13,7 @@ public class newbar_generator : MonoBehaviour {
 	
 	void gen(int[] i_arr){
 
-		// Random.Range(1, Length) never draws index 0, so with {1..5} the slot is 2 to 5.
-		int selp = i_arr[Random.Range(1, i_arr.Length)];
+		int selp = i_arr[Random.Range(0, i_arr.Length)];
 
 		float x = transform.GetChild(selp - 1).transform.position.x;
 		GameObject temp = (GameObject)Instantiate(_game_value.objarr[20], new Vector3(x, 0, 0), Quaternion.identity);

@@ -31,9 +31,9 @@ public class regen : MonoBehaviour {
 			temp = (GameObject)Instantiate(Resources.Load("Perfab/plus5"), player.transform.position + new Vector3(0, 0, 0), Quaternion.identity);
 			player.GetComponent<CarController>().superspeed();
 			
-			// The public temp string must parse as an int, or int.Parse throws; for example "10"
+			// A set temp string must parse as an int, or int.Parse throws; for example "10"
 			// shows "+15". The run's score ("error") still only gains 5.
-			if(this.temp != null){
+			if(!string.IsNullOrEmpty(this.temp)){
 				temp.gameObject.name = (int.Parse(this.temp) + 5).ToString();
 				temp.transform.GetChild(0).GetComponent<TextMesh>().text = "+" + (int.Parse(this.temp) + 5).ToString();
 				temp.transform.GetChild(1).GetComponent<TextMesh>().text = "+" + (int.Parse(this.temp) + 5).ToString();

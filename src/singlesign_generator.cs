@@ -4,14 +4,13 @@ public class singlesign_generator : MonoBehaviour {
 	int[] i_arr;
 	
 	void Awake(){
-		// Lane 3 is left out, so signs only go in side lanes. Since index 0 is never drawn, lane 1
-		// is never used either.
+		// Lane 3 is left out, so signs only go in side lanes.
 		i_arr = new int[]{1, 2, 4, 5};
 		gen(i_arr);
 	}
 	
 	void gen(int[] i_arr){
-		int selp = i_arr[Random.Range(1, i_arr.Length)];
+		int selp = i_arr[Random.Range(0, i_arr.Length)];
         float x = transform.GetChild(selp - 1).transform.position.x;
 
 		// Picks one of the two sign prefabs, since the upper bound 3 is excluded.

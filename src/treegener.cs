@@ -21,7 +21,8 @@ public class treegener : MonoBehaviour {
 		}else{
 			for(int i = 0; i < Random.Range(3, 5); i++){
 				int num;
-				if(!hk_building_gened){
+				// Once index 40 or 41 has been placed, only trees follow.
+				if(hk_building_gened){
 					num = Random.Range(37, 39);
 				}else{
 					num = Random.Range(37, 42);

@@ -11,12 +11,11 @@ public class waterbar_generator : MonoBehaviour {
 		gen(i_arr);
 	}
 	void gen(int[] i_arr){
-		// The index starts at 1, so num is 3, 4 or 5 and picks child 2, 3 or 4.
-		int num = i_arr[Random.Range(1, i_arr.Length)];
+		// num is 2 to 5 and picks child 1 to 4.
+		int num = i_arr[Random.Range(0, i_arr.Length)];
 		float f_arr = transform.GetChild(num - 1).transform.position.x;
-		// x comes from the chosen child. z skips the first entry, so it is one of -3.33, 0, 3.33
-		// or 6.66.
-		GameObject w_temp = (GameObject)Instantiate(_game_value.objarr [22], new Vector3(f_arr, 0, F_arr[Random.Range(1,F_arr.Length)]), Quaternion.identity);
+		// x comes from the chosen child, z from any entry of F_arr.
+		GameObject w_temp = (GameObject)Instantiate(_game_value.objarr [22], new Vector3(f_arr, 0, F_arr[Random.Range(0,F_arr.Length)]), Quaternion.identity);
 		w_temp.transform.parent = transform;
 	}
 }

@@ -59,6 +59,10 @@ public class HitsTests
 	public void HittingTrafficCostsOneHpPerCarPushesConesAndTheLastHitEndsTheRun ()
 	{
 		Start ();
+		// A loose top-level body near the car, met before the cone in the overlap.
+		GameObject crate = Block (Away + new Vector3 (0, 0, 10));
+		crate.tag = "Untagged";
+		crate.AddComponent<MeshRenderer> ();
 		Transform cone = Layout (17, Away + new Vector3 (0, 0, 20)).Find ("__car_ice_cream_cone").GetChild (0);
 		Vector3 cam = GameObject.Find ("Main Camera").transform.position;
 		GameObject first = Traffic (Away);
@@ -208,6 +212,12 @@ public class HitsTests
 		Assert.Equal ("objgroup", mark.parent.name);
 		Engine.Run (29);
 		Assert.False (body);
+		// After two seconds a chest tumbling into a zombie does not kill it.
+		Transform other = Make ("zombie", Away + new Vector3 (10, 0, 0)).transform;
+		Engine.Run (2.1f);
+		Make ("_cc", other.Find ("body").position);
+		Engine.Run (0.1f);
+		Assert.False (other.GetComponent<zombie> ().dead);
 	}
 
 	[Fact]

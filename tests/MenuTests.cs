@@ -130,7 +130,7 @@ public class MenuTests
 	[Fact]
 	public void CameraButtonCyclesTheSettingAndTheCameraTurnsToIt ()
 	{
-		Play.Start ("lvl0");
+		Play.Start ("lvl0", seed: 3);
 		Image icon = Play.Find<Image> ("icon2");
 		PlayerPrefs.SetInt ("cam_setting", 0);
 		foreach (var (setting, sprite) in new[] { (1, "icon2"), (2, "icon2b"), (3, "icon2c"), (1, "icon2"), (2, "icon2b") }) {

@@ -37,6 +37,18 @@ public class RollTests
 	}
 
 	[Fact]
+	public void EachOfTwoQuickTapsDropsACoinAndThrowsABall ()
+	{
+		Play.Start ("roll");
+		Engine.Tap (GameObject.Find ("_monster"));
+		Engine.Run (0.3f);
+		Engine.Tap (GameObject.Find ("_monster"));
+		Engine.Run (4);
+		Assert.False (GameObject.Find ("rollcoin(Clone)"));
+		Assert.Equal (2, Engine.Objects.Count (g => g.name == "ball(Clone)"));
+	}
+
+	[Fact]
 	public void ThePrizeCarIsLooseDebrisOutsideLvl0 ()
 	{
 		Play.Start ("roll");
@@ -50,7 +62,7 @@ public class RollTests
 	[Fact]
 	public void TheBalanceIsDroppedAsCoinsThatFlyToTheCollectorAndCountOneEach ()
 	{
-		Play.Start ("roll");
+		Play.Start ("roll", () => PlayerPrefs.SetInt ("money", 259));
 		Assert.Equal (259, PlayerPrefs.GetInt ("money"));
 		Engine.Run (2.2f);
 		Transform coin = GameObject.Find ("shopcoin3(Clone)").transform.GetChild (0);
@@ -73,12 +85,12 @@ public class RollTests
 	}
 
 	[Fact]
-	public void TheDropSplits259IntoTwoHundredsFiveTensAndNineOnes ()
+	public void TheDropSplitsTheSavedBalanceIntoHundredsTensAndOnes ()
 	{
-		Play.Start ("roll");
+		Play.Start ("roll", () => PlayerPrefs.SetInt ("money", 123));
 		Engine.Run (4.6f);
 		int[] drops = new[] { "shopcoin3(Clone)", "shopcoin2(Clone)", "shopcoin1(Clone)" }.Select (n => Engine.Objects.Count (g => g.name == n)).ToArray ();
-		Assert.Equal (new[] { 2, 5, 9 }, drops);
+		Assert.Equal (new[] { 1, 2, 3 }, drops);
 	}
 
 	[Fact]
@@ -89,6 +101,6 @@ public class RollTests
 		var coin = (GameObject)Object.Instantiate (Resources.Load ("Perfab/shopcoin1"), collector, Quaternion.identity);
 		Engine.Run (0.2f);
 		Assert.True (coin.transform.GetChild (0));
-		Assert.Equal (259, PlayerPrefs.GetInt ("money"));
+		Assert.Equal (0, PlayerPrefs.GetInt ("money"));
 	}
 }

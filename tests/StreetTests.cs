@@ -49,7 +49,7 @@ public class StreetTests
 	[Fact]
 	public void TrafficTurnsIntoBlocksThatDriveAndFallWhenTilted ()
 	{
-		Start ();
+		Start (3);
 		Engine.Run (0.1f);
 		GameObject[] cars = Cars ().Where (c => c.name.StartsWith ("_en")).ToArray ();
 		Engine.Run (2.4f);
@@ -152,6 +152,12 @@ public class StreetTests
 		GameObject[] areas = Named ("tree_area");
 		Engine.Frame ();
 		Assert.All (areas, a => Assert.InRange (a.transform.childCount, 3, 8));
+		// The rare mixed areas hold at most one of the two tall buildings.
+		treegener[] mixed = Enumerable.Range (0, 200).Select (i => new GameObject ("tree_area").AddComponent<treegener> ()).ToArray ();
+		Engine.Frame ();
+		int[] tall = mixed.Select (a => Kids (a.transform).Count (t => t.name == "car___car_hk02(Clone)" || t.name == "car___car_hk03(Clone)")).ToArray ();
+		Assert.Contains (1, tall);
+		Assert.All (tall, n => Assert.InRange (n, 0, 1));
 		Assert.Contains (Named ("zombie(Clone)"), z => z.transform.parent.name.StartsWith ("__car_street"));
 	}
 
@@ -244,7 +250,7 @@ public class StreetTests
 	[Fact]
 	public void CarsBrakeForObstaclesAndGoWhenSpawnedOntoOne ()
 	{
-		Start ();
+		Start (3);
 		Transform car = null;
 		for (int i = 0; i < 100 && car == null; i++) {
 			var was = Cars ().Where (c => c.name.StartsWith ("_en")).ToDictionary (c => c.transform, c => c.transform.position.z);
